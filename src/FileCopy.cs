@@ -43,6 +43,7 @@ namespace CalmeVik.GBMMS.Common
                 fileName = Path.GetFileNameWithoutExtension(dirFileName);
                 fileTemp = dirFileName.Replace(Path.GetFileName(dirFileName), fileName + ".tmp");
                 curProcess = 0;
+                FileCopy.Completed -= new FileCopy.ProgressCompletedEventHandler(Compeleting);
                 FileCopy.Completed += new FileCopy.ProgressCompletedEventHandler(Compeleting);
                 FileStream readStream = new FileStream(sourceFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 totalSize = (int)readStream.Length;
@@ -64,6 +65,8 @@ namespace CalmeVik.GBMMS.Common
                 else
                 {
                     readStream.Close();
+                    File.Copy(sourceFile, directFileName);
+                    mainForm.BeginInvoke(Completed, 101);
                     return true;
                 }
                 return true;
@@ -106,9 +109,10 @@ namespace CalmeVik.GBMMS.Common
                 {
                     fsWriter.Close();
                     stream.Close();
-                    mainForm.BeginInvoke(Completed, 101);
                     ReName(fileTemp, directFileName);
+                    Form form = mainForm;
                     Clear();
+                    form.BeginInvoke(Completed, 101);
                 }
             }
             catch (Exception ex)

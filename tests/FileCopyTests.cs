@@ -1,4 +1,8 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Threading;
+using System.Windows.Forms;
 using CalmeVik.GBMMS.Common;
 using Xunit;
 
@@ -6,6 +10,82 @@ namespace CalmeVik.GBMMS.Common.Tests
 {
     public class FileCopyTests
     {
+        private static List<int> Copy(string source, string destination)
+        {
+            List<int> reported = new List<int>();
+            Exception error = null;
+            Thread thread = new Thread(() =>
+            {
+                Form form = new Form();
+                FileCopy.ProgressCompletedEventHandler onProgress = value =>
+                {
+                    reported.Add(value);
+                    if (value == 101) form.Close();
+                };
+                FileCopy.ProgressCompleted += onProgress;
+                form.Load += (sender, e) =>
+                {
+                    try { FileCopy.CopyFile(source, destination, form); }
+                    catch (Exception ex) { error = ex; form.Close(); }
+                };
+                Application.Run(form);
+                FileCopy.ProgressCompleted -= onProgress;
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            Assert.True(thread.Join(30000), "the copy did not report 101");
+            if (error != null) throw error;
+            return reported;
+        }
+
+        private static string TempFile(int size)
+        {
+            string file = Path.GetTempFileName();
+            byte[] data = new byte[size];
+            new Random(size).NextBytes(data);
+            File.WriteAllBytes(file, data);
+            return file;
+        }
+
+        [Fact]
+        public void CopyFileCopiesInBlocksAndReportsProgressOnceACopy()
+        {
+            string source = TempFile(10000);
+            string destination = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".dat");
+
+            for (int copy = 0; copy < 2; copy++)
+            {
+                List<int> reported = Copy(source, destination);
+
+                Assert.Equal(File.ReadAllBytes(source), File.ReadAllBytes(destination));
+                Assert.False(File.Exists(Path.ChangeExtension(destination, ".tmp")));
+                Assert.Equal(101, reported[reported.Count - 1]);
+                Assert.Single(reported, 101);
+                for (int i = 1; i < reported.Count; i++) Assert.True(reported[i - 1] < reported[i]);
+            }
+            File.Delete(source);
+            File.Delete(destination);
+        }
+
+        [Fact]
+        public void CopyFileCopiesASmallFile()
+        {
+            string source = TempFile(100);
+            string destination = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+
+            Assert.Equal(new List<int> { 101 }, Copy(source, destination));
+            Assert.Equal(File.ReadAllBytes(source), File.ReadAllBytes(destination));
+            File.Delete(source);
+            File.Delete(destination);
+        }
+
+        [Fact]
+        public void CopyFileThrowsForAMissingSource()
+        {
+            string missing = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Assert.ThrowsAny<Exception>(() => Copy(missing, missing + ".copy"));
+        }
+
         [Fact]
         public void ClearSharedFileEmptiesAFileHeldOpenByAnother()
         {
