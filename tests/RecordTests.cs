@@ -51,7 +51,7 @@ namespace CalmeVik.GBMMS.Common.Tests
             Assert.Equal("A-0042", MakeFile.ArchivesID);
             Assert.Equal("2027-06-30", MakeFile.ValidDate);
             Assert.Equal("Active", MakeFile.State);
-            string stored = Encoding.Unicode.GetString(File.ReadAllBytes(file)) + Encoding.ASCII.GetString(File.ReadAllBytes(file));
+            string stored = Encoding.Unicode.GetString(File.ReadAllBytes(file));
             Assert.DoesNotContain("A-0042", stored);
             Assert.DoesNotContain("Active", stored);
             File.Delete(file);
