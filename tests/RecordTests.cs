@@ -36,14 +36,20 @@ namespace CalmeVik.GBMMS.Common.Tests
     {
         private static readonly byte[] Key = Encoding.ASCII.GetBytes("K3y!8bit");
 
-        [Fact]
-        public void WriteThenReadWithTheSameKeyBringsBackTheFieldsEncrypted()
+        private static string WriteRecord()
         {
             string file = Path.GetTempFileName();
             MakeFile.ArchivesID = "A-0042";
             MakeFile.ValidDate = "2027-06-30";
             MakeFile.State = "Active";
             MakeFile.Write(file, Key);
+            return file;
+        }
+
+        [Fact]
+        public void WriteThenReadWithTheSameKeyBringsBackTheFieldsEncrypted()
+        {
+            string file = WriteRecord();
             MakeFile.ArchivesID = MakeFile.ValidDate = MakeFile.State = "";
 
             MakeFile.Read(file, Key);
@@ -60,11 +66,7 @@ namespace CalmeVik.GBMMS.Common.Tests
         [Fact]
         public void ReadWithAnotherKeyLeavesTheFields()
         {
-            string file = Path.GetTempFileName();
-            MakeFile.ArchivesID = "A-0042";
-            MakeFile.ValidDate = "2027-06-30";
-            MakeFile.State = "Active";
-            MakeFile.Write(file, Key);
+            string file = WriteRecord();
             MakeFile.ArchivesID = "kept";
 
             MakeFile.Read(file, Encoding.ASCII.GetBytes("OtherKey"));
