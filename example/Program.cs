@@ -49,6 +49,13 @@ namespace CalmeVik.GBMMS.Example
                     form.Close();
                 }
             };
+            // A copy that fails after CopyFile has returned reports its error here, on the form's thread.
+            Application.ThreadException += delegate(object sender, System.Threading.ThreadExceptionEventArgs e)
+            {
+                Console.Error.WriteLine(e.Exception.Message);
+                exitCode = 1;
+                form.Close();
+            };
             Application.Run(form);
             return exitCode;
         }

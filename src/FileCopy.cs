@@ -73,6 +73,7 @@ namespace CalmeVik.GBMMS.Common
             }
             catch (Exception ex)
             {
+                if (stream != null) stream.Close();
                 throw new Exception(ex.Message);
             }
         }
@@ -84,7 +85,7 @@ namespace CalmeVik.GBMMS.Common
             {
                 int read = 0;
                 lock (stream) { read = stream.EndRead(ar); }
-                fsWriter.Write(buffer, 0, buffer.Length);
+                fsWriter.Write(buffer, 0, read);
                 fsWriter.Flush();
                 position += read;
                 int process = Convert.ToInt32((position / Convert.ToDecimal(totalSize)) * 100);
@@ -120,8 +121,9 @@ namespace CalmeVik.GBMMS.Common
                 fsWriter.Close();
                 stream.Close();
                 File.Delete(fileTemp);
+                Form form = mainForm;
                 Clear();
-                throw new Exception(ex.Message);
+                form.BeginInvoke(new MethodInvoker(delegate { Application.OnThreadException(new Exception(ex.Message)); }));
             }
         }
 

@@ -22,7 +22,9 @@ namespace CalmeVik.GBMMS.Common.Tests
                     reported.Add(value);
                     if (value == 101) form.Close();
                 };
+                ThreadExceptionEventHandler onError = (sender, e) => { error = e.Exception; form.Close(); };
                 FileCopy.ProgressCompleted += onProgress;
+                Application.ThreadException += onError;
                 form.Load += (sender, e) =>
                 {
                     try { FileCopy.CopyFile(source, destination, form); }
@@ -30,6 +32,7 @@ namespace CalmeVik.GBMMS.Common.Tests
                 };
                 Application.Run(form);
                 FileCopy.ProgressCompleted -= onProgress;
+                Application.ThreadException -= onError;
             });
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
@@ -80,10 +83,18 @@ namespace CalmeVik.GBMMS.Common.Tests
         }
 
         [Fact]
-        public void CopyFileThrowsForAMissingSource()
+        public void CopyFileReportsItsErrors()
         {
             string missing = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-            Assert.ThrowsAny<Exception>(() => Copy(missing, missing + ".copy"));
+            Assert.Throws<Exception>(() => Copy(missing, missing + ".copy"));
+
+            // The rename at the end fails after CopyFile has returned: the destination is a folder.
+            string source = TempFile(10000);
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+            Assert.Throws<Exception>(() => Copy(source, folder));
+            Assert.False(File.Exists(Path.ChangeExtension(folder, ".tmp")));
+            File.Delete(source);
+            Directory.Delete(folder);
         }
 
         [Fact]
