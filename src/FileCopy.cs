@@ -38,14 +38,13 @@ namespace CalmeVik.GBMMS.Common
             try
             {
                 mainForm = form;
-                string sourceFile = srcFileName;
                 directFileName = dirFileName;
                 fileName = Path.GetFileNameWithoutExtension(dirFileName);
                 fileTemp = dirFileName.Replace(Path.GetFileName(dirFileName), fileName + ".tmp");
                 curProcess = 0;
                 FileCopy.Completed -= new FileCopy.ProgressCompletedEventHandler(Compeleting);
                 FileCopy.Completed += new FileCopy.ProgressCompletedEventHandler(Compeleting);
-                FileStream readStream = new FileStream(sourceFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+                FileStream readStream = new FileStream(srcFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 totalSize = (int)readStream.Length;
                 stream = readStream;
                 if (File.Exists(directFileName))
@@ -65,7 +64,7 @@ namespace CalmeVik.GBMMS.Common
                 else
                 {
                     readStream.Close();
-                    File.Copy(sourceFile, directFileName);
+                    File.Copy(srcFileName, directFileName);
                     mainForm.BeginInvoke(Completed, 101);
                     return true;
                 }
@@ -149,7 +148,7 @@ namespace CalmeVik.GBMMS.Common
             if (File.Exists(fileName))
             {
                 FileStream shareFS = new FileStream(fileName, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
-                shareFS.WriteByte((byte)0);
+                shareFS.WriteByte(0);
                 shareFS.SetLength(0);
                 shareFS.Flush();
                 shareFS.Close();
