@@ -29,8 +29,8 @@ namespace CalmeVik.GBMMS.Common
 
         public static void Read(String fileName)
         {
-            StreamReader sw = new StreamReader(fileName);
-            for (String s = sw.ReadLine(); s != null; s = sw.ReadLine())
+            StreamReader sr = new StreamReader(fileName);
+            for (String s = sr.ReadLine(); s != null; s = sr.ReadLine())
             {
                 String[] splits = s.Split(':');
                 if (splits.Length == 2)
@@ -61,7 +61,7 @@ namespace CalmeVik.GBMMS.Common
                     }
                 }
             }
-            sw.Close();
+            sr.Close();
         }
     }
 }
